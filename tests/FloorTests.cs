@@ -7,8 +7,7 @@ public class FloorTests : Play
     [Fact] // G1
     public void ANewSlotStartsOnTheSampleFloor()
     {
-        Game.Setup();
-        Do("wait 1", "Lift", "wait 3");
+        Open("Lift", "wait 3");
         Assert.True(Shows("0 階", "100 / 100", "0 / 10", "0.0 回", "0 歩"));
         Assert.Equal("^SUU", Cells((5, 5), (20, 20), (5, 20), (20, 5)));
     }
@@ -30,8 +29,7 @@ public class FloorTests : Play
     {
         Set("02B02", "1 1 1");
         Set("02B16", "1 1 1");
-        Game.Setup();
-        Do("wait 1", "Lift", "wait 3");
+        Open("Lift", "wait 3");
         Assert.Equal("DDU", Cells((5, 20), (20, 5), (20, 20)));
     }
 
@@ -214,8 +212,7 @@ public class FloorTests : Play
     [Fact] // G8
     public void ExitOnASavePointLeavesAtOnce()
     {
-        Game.Setup();
-        Do("wait 1", "Lift", "wait 3", "Exit");
+        Open("Lift", "wait 3", "Exit");
         Assert.False(Shows("ExitAlartPicture"));
         Do("wait 2");
         Assert.Single(All<EntranceHallManager>());

@@ -6,13 +6,6 @@ public class HallTests : Play
 {
     private static int MarkedRow => Host.draws.Single(d => d.text == ">").y;
 
-    private static void Open(params string[] theCommands)
-    {
-        Game.Setup();
-        Do("wait 1");
-        Do(theCommands);
-    }
-
     [Fact] // E1
     public void AChosenSlotIsSavedAndTheNextStartOpensOnIt()
     {

@@ -32,6 +32,14 @@ public abstract class Play : IDisposable
         foreach (string theCommand in theCommands) Host.Command(theCommand);
     }
 
+    // Starts the game as the start does and runs the commands once the hall is up.
+    protected static void Open(params string[] theCommands)
+    {
+        Game.Setup();
+        Do("wait 1");
+        Do(theCommands);
+    }
+
     protected static bool Shows(params string[] theTexts) => theTexts.All(t => Host.draws.Any(d => d.text == t));
 
     protected static string StyleOf(string theText) => Host.draws.First(d => d.text == theText).style;
@@ -59,8 +67,7 @@ public abstract class Play : IDisposable
         Set("02B02", theFloors);
         Set("02B1" + (5 + int.Parse(theFloors.Split(' ')[0]) % 5), Board(theCells));
         Set("01B02", thePlayer);
-        Game.Setup();
-        Do("wait 1", "Lift", "wait 3");
+        Open("Lift", "wait 3");
     }
 
     protected static T[] All<T>() => (T[])(object)UnityEngine.Object.FindObjectsOfType(typeof(T));
