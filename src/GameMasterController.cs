@@ -1420,7 +1420,7 @@ public class GameMasterController : MonoBehaviour
 				array[0] = 0;
 				array[1] = 1;
 				itsPlayerRankString = string.Empty;
-				itsPlayerRankDetString = " (0,0)";
+				itsPlayerRankDetString = " (0,1)";
 			}
 		}
 		else
@@ -1429,7 +1429,7 @@ public class GameMasterController : MonoBehaviour
 			array[0] = 0;
 			array[1] = 1;
 			itsPlayerRankString = string.Empty;
-			itsPlayerRankDetString = " (0,0)";
+			itsPlayerRankDetString = " (0,1)";
 		}
 		UserPrefsManager.SetIntTable("01B04", array);
 	}

@@ -30,7 +30,7 @@ public class ScreenManager : MonoBehaviour
 	private static Vector2 itsGuiView;
 
 	[NonSerialized]
-	private static Vector2 itsStandardSize;
+	private static Vector2 itsStandardSize = new Vector2((float)800, (float)600);
 
 	[NonSerialized]
 	private static Vector2 itsCurrentSize;
@@ -159,8 +159,8 @@ public class ScreenManager : MonoBehaviour
 		Vector3 theTranslation = default(Vector3);
 		Quaternion theRotation = default(Quaternion);
 		Vector3 theScale = default(Vector3);
-		// Before any ScreenManager has set itsGuiScale, the GUI stretches non-uniformly to the
-		// screen. In that case thePosition is ignored.
+		// Before any ScreenManager has set itsGuiScale, the GUI stretches non-uniformly from the
+		// 800x600 layout it is drawn in to the screen. In that case thePosition is ignored.
 		if (0f >= itsGuiScale)
 		{
 			theTranslation = Vector3.zero;
