@@ -24,11 +24,11 @@ public class CrownMotor : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator Start()
 	{
-		itsTransform = ((Component)this).transform;
-		itsRenderer = ((Component)this).GetComponent<Renderer>();
+		itsTransform = transform;
+		itsRenderer = GetComponent<Renderer>();
 		itsRenderer.enabled = false;
 		itsSpeed = 0f;
-		yield return new WaitForSeconds((float)30);
+		yield return new WaitForSeconds(30);
 		while (true)
 		{
 			itsRenderer.enabled = true;
@@ -43,9 +43,9 @@ public class CrownMotor : MonoBehaviour
 			itsSpeed = 0f;
 			int theStartX = 15;
 			Vector3 thePosition = itsTransform.position;
-			thePosition.x = (float)theStartX;
+			thePosition.x = theStartX;
 			itsTransform.position = thePosition;
-			yield return new WaitForSeconds((float)5);
+			yield return new WaitForSeconds(5);
 		}
 	}
 
@@ -54,7 +54,7 @@ public class CrownMotor : MonoBehaviour
 		// Moves only while the speed is negative. A speed of 0 means it stays still.
 		if (!(itsSpeed >= 0f))
 		{
-			itsTransform.Translate(new Vector3(itsSpeed * Time.deltaTime, (float)0, (float)0));
+			itsTransform.Translate(new Vector3(itsSpeed * Time.deltaTime, 0, 0));
 		}
 	}
 

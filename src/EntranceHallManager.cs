@@ -157,12 +157,12 @@ public class EntranceHallManager : MonoBehaviour
 		// The GUI matrix is fetched before the fade-in so the first OnGUI pass already draws at
 		// the right scale; ChangeGuiMatrix can replace it later.
 		itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
-		yield return (object)new WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(0.1f);
 		FaderController itsFader = (FaderController)transform.Find("MenuFader").GetComponent(typeof(FaderController));
 		StartCoroutine(itsFader.FadeIn());
 		while (itsFader.RefPhase() != 2)
 		{
-			yield return (object)new WaitForSeconds(0.1f);
+			yield return new WaitForSeconds(0.1f);
 		}
 		// Clears input held during the fade so a key pressed while fading does not act on the menu
 		// the moment phase 1 begins.
@@ -177,7 +177,7 @@ public class EntranceHallManager : MonoBehaviour
 		// once a button or key sets 7 (start game) or 9 (exit).
 		while (itsPhase < 7)
 		{
-			yield return (object)new WaitForSeconds(0.1f);
+			yield return new WaitForSeconds(0.1f);
 		}
 		// On exit the console is stopped before the fade so it does not stay drawn while the
 		// screen darkens.
@@ -189,7 +189,7 @@ public class EntranceHallManager : MonoBehaviour
 		StartCoroutine(itsFader.FadeOut());
 		while (itsFader.RefPhase() != 0)
 		{
-			yield return (object)new WaitForSeconds(0.1f);
+			yield return new WaitForSeconds(0.1f);
 		}
 		if (itsPhase == 7)
 		{
@@ -200,13 +200,13 @@ public class EntranceHallManager : MonoBehaviour
 			{
 				UserPrefsManager.SetStringEntry("EntryName", "nameless");
 			}
-			yield return (object)new WaitForSeconds(0.1f);
+			yield return new WaitForSeconds(0.1f);
 			SceneManager.LoadScene(1);
 			yield break;
 		}
 		else
 		{
-			yield return (object)new WaitForSeconds(0.2f);
+			yield return new WaitForSeconds(0.2f);
 			// In the editor Application.Quit does nothing, so phase 11 keeps the menu alive to
 			// show a "close the window" message instead.
 			if (Application.isEditor)
@@ -217,7 +217,7 @@ public class EntranceHallManager : MonoBehaviour
 			else
 			{
 				itsPhase = 10;
-				yield return (object)new WaitForSeconds(0.1f);
+				yield return new WaitForSeconds(0.1f);
 				Application.Quit();
 				yield break;
 			}
@@ -226,7 +226,7 @@ public class EntranceHallManager : MonoBehaviour
 
 	private IEnumerator PlayOpeningSound()
 	{
-		yield return (object)new WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(0.1f);
 		GetComponent<AudioSource>().PlayOneShot(itsOpeningSoundClip, itsOpeningSoundVolume);
 	}
 
@@ -323,8 +323,8 @@ public class EntranceHallManager : MonoBehaviour
 	{
 		int i = default(int);
 		GUI.matrix = itsGuiMatrix;
-		GUI.BeginGroup(new Rect((float)600, (float)0, (float)200, (float)555));
-		GUI.DrawTexture(new Rect((float)0, (float)0, (float)200, (float)555), itsConsolePicture);
+		GUI.BeginGroup(new Rect(600, 0, 200, 555));
+		GUI.DrawTexture(new Rect(0, 0, 200, 555), itsConsolePicture);
 		if (isConsoleActive && isPlayerInfoActive)
 		{
 			if (itsPhase == 1)
@@ -333,39 +333,39 @@ public class EntranceHallManager : MonoBehaviour
 				// always show the plain rank.
 				if (Input.GetKey(KeyCode.R))
 				{
-					GUI.Label(new Rect((float)1, (float)5, (float)198, (float)12), itsPlayerRankDetString, itsHeaderStyle);
+					GUI.Label(new Rect(1, 5, 198, 12), itsPlayerRankDetString, itsHeaderStyle);
 				}
 				else
 				{
-					GUI.Label(new Rect((float)1, (float)5, (float)198, (float)12), itsPlayerRankString, itsHeaderStyle);
+					GUI.Label(new Rect(1, 5, 198, 12), itsPlayerRankString, itsHeaderStyle);
 				}
 			}
 			else
 			{
-				GUI.Label(new Rect((float)1, (float)5, (float)198, (float)12), itsPlayerRankString, itsHeaderStyle);
+				GUI.Label(new Rect(1, 5, 198, 12), itsPlayerRankString, itsHeaderStyle);
 			}
-			GUI.Label(new Rect((float)1, (float)17, (float)198, (float)12), itsEntryName[itsCurrentEntry], itsHeaderStyle);
-			GUI.Label(new Rect((float)20, (float)40, (float)185, (float)15), "現在位置", itsLabelStyle);
-			GUI.Label(new Rect((float)5, (float)55, (float)175, (float)30), itsMapLevelString, itsConsoleStyle);
-			GUI.Label(new Rect((float)20, (float)90, (float)185, (float)15), "最高到達", itsLabelStyle);
+			GUI.Label(new Rect(1, 17, 198, 12), itsEntryName[itsCurrentEntry], itsHeaderStyle);
+			GUI.Label(new Rect(20, 40, 185, 15), "現在位置", itsLabelStyle);
+			GUI.Label(new Rect(5, 55, 175, 30), itsMapLevelString, itsConsoleStyle);
+			GUI.Label(new Rect(20, 90, 185, 15), "最高到達", itsLabelStyle);
 			// The top floor is drawn dim unless it equals the stored record value, so a lower
 			// current best stands out.
-			GUI.Label(new Rect((float)5, (float)105, (float)175, (float)30), itsTopLevelString, !isTopLevelRecord ? itsConsoleDimStyle : itsConsoleStyle);
-			GUI.Label(new Rect((float)20, (float)170, (float)185, (float)15), "プレイヤーレベル", itsLabelStyle);
-			GUI.Label(new Rect((float)5, (float)185, (float)175, (float)30), itsPlayerLevelString, itsConsoleStyle);
-			GUI.Label(new Rect((float)20, (float)220, (float)185, (float)15), "次のレベルまで", itsLabelStyle);
-			GUI.Label(new Rect((float)5, (float)235, (float)175, (float)30), itsPlayerPointString, itsConsoleStyle);
-			GUI.Label(new Rect((float)20, (float)270, (float)185, (float)15), "被害", itsLabelStyle);
-			GUI.Label(new Rect((float)5, (float)285, (float)175, (float)30), itsPlayerLifeString, itsConsoleStyle);
-			GUI.Label(new Rect((float)20, (float)320, (float)185, (float)15), "持ち上げ可能", itsLabelStyle);
-			GUI.Label(new Rect((float)5, (float)335, (float)175, (float)30), itsPlayerPowerString, itsConsoleStyle);
-			GUI.Label(new Rect((float)20, (float)370, (float)185, (float)15), "歩いた距離", itsLabelStyle);
-			GUI.Label(new Rect((float)5, (float)385, (float)175, (float)30), itsPlayerStepStriing, itsConsoleStyle);
+			GUI.Label(new Rect(5, 105, 175, 30), itsTopLevelString, !isTopLevelRecord ? itsConsoleDimStyle : itsConsoleStyle);
+			GUI.Label(new Rect(20, 170, 185, 15), "プレイヤーレベル", itsLabelStyle);
+			GUI.Label(new Rect(5, 185, 175, 30), itsPlayerLevelString, itsConsoleStyle);
+			GUI.Label(new Rect(20, 220, 185, 15), "次のレベルまで", itsLabelStyle);
+			GUI.Label(new Rect(5, 235, 175, 30), itsPlayerPointString, itsConsoleStyle);
+			GUI.Label(new Rect(20, 270, 185, 15), "被害", itsLabelStyle);
+			GUI.Label(new Rect(5, 285, 175, 30), itsPlayerLifeString, itsConsoleStyle);
+			GUI.Label(new Rect(20, 320, 185, 15), "持ち上げ可能", itsLabelStyle);
+			GUI.Label(new Rect(5, 335, 175, 30), itsPlayerPowerString, itsConsoleStyle);
+			GUI.Label(new Rect(20, 370, 185, 15), "歩いた距離", itsLabelStyle);
+			GUI.Label(new Rect(5, 385, 175, 30), itsPlayerStepStriing, itsConsoleStyle);
 		}
 		GUI.EndGroup();
 		if (0 < itsPhase && itsPhase < 6)
 		{
-			GUI.Label(new Rect((float)450, (float)125, (float)150, (float)20), itsVersionText, itsVersionStyle);
+			GUI.Label(new Rect(450, 125, 150, 20), itsVersionText, itsVersionStyle);
 		}
 		switch (itsPhase)
 		{
@@ -376,29 +376,29 @@ public class EntranceHallManager : MonoBehaviour
 					{
 						// Rows are 28 units apart starting at y 150 for slot 1; slot 9 lands at y
 						// 374.
-						GUI.Label(new Rect((float)80, (float)(i * 28 + 122), (float)20, (float)25), ">", itsHiliteStyle);
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsHiliteStyle);
-						GUI.Label(new Rect((float)140, (float)(i * 28 + 122), (float)420, (float)25), itsEntryName[i], itsHiliteStyle);
+						GUI.Label(new Rect(80, i * 28 + 122, 20, 25), ">", itsHiliteStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsHiliteStyle);
+						GUI.Label(new Rect(140, i * 28 + 122, 420, 25), itsEntryName[i], itsHiliteStyle);
 					}
 					else
 					{
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsDisplayStyle);
-						GUI.Label(new Rect((float)140, (float)(i * 28 + 122), (float)420, (float)25), itsEntryName[i], itsDisplayStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsDisplayStyle);
+						GUI.Label(new Rect(140, i * 28 + 122, 420, 25), itsEntryName[i], itsDisplayStyle);
 					}
 				}
-				if (GUI.Button(new Rect((float)615, (float)480, (float)80, (float)25), "名前変更", itsButtonStyle))
+				if (GUI.Button(new Rect(615, 480, 80, 25), "名前変更", itsButtonStyle))
 				{
 					itsPhase = 2;
 				}
-				if (GUI.Button(new Rect((float)705, (float)480, (float)80, (float)25), "名前消去", itsButtonStyle))
+				if (GUI.Button(new Rect(705, 480, 80, 25), "名前消去", itsButtonStyle))
 				{
 					itsPhase = 3;
 				}
-				if (GUI.Button(new Rect((float)615, (float)520, (float)80, (float)25), "操作説明", itsButtonStyle))
+				if (GUI.Button(new Rect(615, 520, 80, 25), "操作説明", itsButtonStyle))
 				{
 					itsPhase = 6;
 				}
-				if (GUI.Button(new Rect((float)705, (float)520, (float)80, (float)25), "説明", itsButtonStyle))
+				if (GUI.Button(new Rect(705, 520, 80, 25), "説明", itsButtonStyle))
 				{
 					itsPhase = 5;
 					this.GetHelpString();
@@ -409,20 +409,20 @@ public class EntranceHallManager : MonoBehaviour
 				{
 					if (i == itsCurrentEntry)
 					{
-						GUI.Label(new Rect((float)80, (float)(i * 28 + 122), (float)20, (float)25), "?", itsHiliteStyle);
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsHiliteStyle);
-						GUI.DrawTexture(new Rect((float)130, (float)(i * 28 + 122), (float)420, (float)25), itsEditFieldPicture);
+						GUI.Label(new Rect(80, i * 28 + 122, 20, 25), "?", itsHiliteStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsHiliteStyle);
+						GUI.DrawTexture(new Rect(130, i * 28 + 122, 420, 25), itsEditFieldPicture);
 						// Typing edits the in-memory name directly, capped at 20 characters;
 						// nothing is saved until the finish button is pressed.
-						itsEntryName[i] = GUI.TextField(new Rect((float)140, (float)(i * 28 + 122), (float)420, (float)25), itsEntryName[i], 20, itsEditingStyle);
+						itsEntryName[i] = GUI.TextField(new Rect(140, i * 28 + 122, 420, 25), itsEntryName[i], 20, itsEditingStyle);
 					}
 					else
 					{
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsDimStyle);
-						GUI.Label(new Rect((float)140, (float)(i * 28 + 122), (float)420, (float)25), itsEntryName[i], itsDimStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsDimStyle);
+						GUI.Label(new Rect(140, i * 28 + 122, 420, 25), itsEntryName[i], itsDimStyle);
 					}
 				}
-				if (GUI.Button(new Rect((float)400, (float)450, (float)80, (float)25), "変更終了", itsButtonStyle))
+				if (GUI.Button(new Rect(400, 450, 80, 25), "変更終了", itsButtonStyle))
 				{
 					// An emptied name is stored as "nameless" rather than an empty string,
 					// matching how Start reads names.
@@ -436,31 +436,31 @@ public class EntranceHallManager : MonoBehaviour
 					UserPrefsManager.SaveEntries();
 					itsPhase = 1;
 				}
-				GUI.Label(new Rect((float)150, (float)420, (float)400, (float)20), "名前を入力して下さい。（20文字まで）", itsMessageStyle);
+				GUI.Label(new Rect(150, 420, 400, 20), "名前を入力して下さい。（20文字まで）", itsMessageStyle);
 				break;
 			case 3:
 				for (i = 1; i < 10; i++)
 				{
 					if (i == itsCurrentEntry)
 					{
-						GUI.Label(new Rect((float)80, (float)(i * 28 + 122), (float)20, (float)25), ">", itsHiliteStyle);
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsHiliteStyle);
-						GUI.Label(new Rect((float)140, (float)(i * 28 + 122), (float)420, (float)25), itsEntryName[i], itsHiliteStyle);
+						GUI.Label(new Rect(80, i * 28 + 122, 20, 25), ">", itsHiliteStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsHiliteStyle);
+						GUI.Label(new Rect(140, i * 28 + 122, 420, 25), itsEntryName[i], itsHiliteStyle);
 					}
 					else
 					{
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsDimStyle);
-						GUI.Label(new Rect((float)140, (float)(i * 28 + 122), (float)420, (float)25), itsEntryName[i], itsDimStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsDimStyle);
+						GUI.Label(new Rect(140, i * 28 + 122, 420, 25), itsEntryName[i], itsDimStyle);
 					}
 				}
-				GUI.Label(new Rect((float)150, (float)420, (float)500, (float)20), "この名前と全てのデータを消去します。", itsMessageStyle);
-				GUI.Label(new Rect((float)150, (float)440, (float)500, (float)20), "消えたデータを取り戻す事はできません。", itsMessageStyle);
-				GUI.Label(new Rect((float)150, (float)460, (float)500, (float)20), "本当に消去しますか？", itsMessageStyle);
-				if (GUI.Button(new Rect((float)300, (float)490, (float)80, (float)25), "消去しない", itsButtonStyle))
+				GUI.Label(new Rect(150, 420, 500, 20), "この名前と全てのデータを消去します。", itsMessageStyle);
+				GUI.Label(new Rect(150, 440, 500, 20), "消えたデータを取り戻す事はできません。", itsMessageStyle);
+				GUI.Label(new Rect(150, 460, 500, 20), "本当に消去しますか？", itsMessageStyle);
+				if (GUI.Button(new Rect(300, 490, 80, 25), "消去しない", itsButtonStyle))
 				{
 					itsPhase = 1;
 				}
-				if (GUI.Button(new Rect((float)400, (float)490, (float)80, (float)25), "消去する", itsButtonStyle))
+				if (GUI.Button(new Rect(400, 490, 80, 25), "消去する", itsButtonStyle))
 				{
 					itsPhase = 4;
 					itsWaitTime = Time.time + 0.5f;
@@ -471,31 +471,31 @@ public class EntranceHallManager : MonoBehaviour
 				{
 					if (i == itsCurrentEntry)
 					{
-						GUI.Label(new Rect((float)80, (float)(i * 28 + 122), (float)20, (float)25), ">", itsHiliteStyle);
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsHiliteStyle);
-						GUI.Label(new Rect((float)140, (float)(i * 28 + 122), (float)480, (float)25), itsEntryName[i], itsHiliteStyle);
+						GUI.Label(new Rect(80, i * 28 + 122, 20, 25), ">", itsHiliteStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsHiliteStyle);
+						GUI.Label(new Rect(140, i * 28 + 122, 480, 25), itsEntryName[i], itsHiliteStyle);
 					}
 					else
 					{
-						GUI.Label(new Rect((float)100, (float)(i * 28 + 122), (float)40, (float)25), i.ToString("D"), itsDimStyle);
-						GUI.Label(new Rect((float)140, (float)(i * 28 + 122), (float)480, (float)25), itsEntryName[i], itsDimStyle);
+						GUI.Label(new Rect(100, i * 28 + 122, 40, 25), i.ToString("D"), itsDimStyle);
+						GUI.Label(new Rect(140, i * 28 + 122, 480, 25), itsEntryName[i], itsDimStyle);
 					}
 				}
 				break;
 			case 5:
-				GUI.Label(new Rect((float)20, (float)145, (float)560, (float)400), itsHelpString, itsHelpStyle);
+				GUI.Label(new Rect(20, 145, 560, 400), itsHelpString, itsHelpStyle);
 				// Both page labels share one rectangle; the two styles are expected to align one
 				// left and one right.
-				GUI.Label(new Rect((float)14, (float)555, (float)72, (float)25), itsPageStringLt, itsPageLtStyle);
-				GUI.Label(new Rect((float)14, (float)555, (float)72, (float)25), itsPageStringRt, itsPageRtStyle);
+				GUI.Label(new Rect(14, 555, 72, 25), itsPageStringLt, itsPageLtStyle);
+				GUI.Label(new Rect(14, 555, 72, 25), itsPageStringRt, itsPageRtStyle);
 				if (0 < itsHelpPage)
 				{
-					if (GUI.Button(new Rect((float)125, (float)555, (float)80, (float)25), "‖＜ 先頭", itsButtonStyle))
+					if (GUI.Button(new Rect(125, 555, 80, 25), "‖＜ 先頭", itsButtonStyle))
 					{
 						itsHelpPage = 0;
 						this.GetHelpString();
 					}
-					if (GUI.Button(new Rect((float)215, (float)555, (float)80, (float)25), "＜ 前", itsButtonStyle))
+					if (GUI.Button(new Rect(215, 555, 80, 25), "＜ 前", itsButtonStyle))
 					{
 						itsHelpPage--;
 						this.GetHelpString();
@@ -503,19 +503,19 @@ public class EntranceHallManager : MonoBehaviour
 				}
 				else
 				{
-					GUI.DrawTexture(new Rect((float)125, (float)555, (float)80, (float)25), itsBlankButtonPicture);
-					GUI.DrawTexture(new Rect((float)215, (float)555, (float)80, (float)25), itsBlankButtonPicture);
+					GUI.DrawTexture(new Rect(125, 555, 80, 25), itsBlankButtonPicture);
+					GUI.DrawTexture(new Rect(215, 555, 80, 25), itsBlankButtonPicture);
 				}
 				// Forward buttons are hidden on the last page, so itsHelpPage stays within
 				// 0..length-1 and GetHelpString never indexes past the array.
 				if (itsHelpPage < Extensions.get_length(itsHelpTexts) - 1)
 				{
-					if (GUI.Button(new Rect((float)305, (float)555, (float)80, (float)25), "次 ＞", itsButtonStyle))
+					if (GUI.Button(new Rect(305, 555, 80, 25), "次 ＞", itsButtonStyle))
 					{
 						itsHelpPage++;
 						this.GetHelpString();
 					}
-					if (GUI.Button(new Rect((float)395, (float)555, (float)80, (float)25), "最後 ＞‖", itsButtonStyle))
+					if (GUI.Button(new Rect(395, 555, 80, 25), "最後 ＞‖", itsButtonStyle))
 					{
 						itsHelpPage = Extensions.get_length(itsHelpTexts) - 1;
 						this.GetHelpString();
@@ -523,27 +523,27 @@ public class EntranceHallManager : MonoBehaviour
 				}
 				else
 				{
-					GUI.DrawTexture(new Rect((float)305, (float)555, (float)80, (float)25), itsBlankButtonPicture);
+					GUI.DrawTexture(new Rect(305, 555, 80, 25), itsBlankButtonPicture);
 					// This blank is 90 wide while the button it replaces is 80.
-					GUI.DrawTexture(new Rect((float)395, (float)555, (float)90, (float)25), itsBlankButtonPicture);
+					GUI.DrawTexture(new Rect(395, 555, 90, 25), itsBlankButtonPicture);
 				}
-				if (GUI.Button(new Rect((float)500, (float)555, (float)80, (float)25), "戻る", itsButtonStyle))
+				if (GUI.Button(new Rect(500, 555, 80, 25), "戻る", itsButtonStyle))
 				{
 					itsPhase = 1;
 				}
 				break;
 			case 6:
-				GUI.DrawTexture(new Rect((float)0, (float)0, (float)600, (float)600), itsHelpBkPicture);
-				GUI.BeginGroup(new Rect((float)5, (float)5, (float)590, (float)590));
-				GUI.DrawTexture(new Rect((float)(-5), (float)(-5), (float)600, (float)600), itsHelpE0Picture);
+				GUI.DrawTexture(new Rect(0, 0, 600, 600), itsHelpBkPicture);
+				GUI.BeginGroup(new Rect(5, 5, 590, 590));
+				GUI.DrawTexture(new Rect(-5, -5, 600, 600), itsHelpE0Picture);
 				GUI.EndGroup();
-				if (GUI.Button(new Rect((float)500, (float)555, (float)80, (float)25), "戻る", itsButtonStyle))
+				if (GUI.Button(new Rect(500, 555, 80, 25), "戻る", itsButtonStyle))
 				{
 					itsPhase = 1;
 				}
 				break;
 			case 11:
-				GUI.Label(new Rect((float)0, (float)0, (float)600, (float)600), "終了しました。ウインドウを閉じて下さい。", itsInformStyle);
+				GUI.Label(new Rect(0, 0, 600, 600), "終了しました。ウインドウを閉じて下さい。", itsInformStyle);
 				break;
 		}
 	}
@@ -612,7 +612,7 @@ public class EntranceHallManager : MonoBehaviour
 					if (2 <= Extensions.get_length(array))
 					{
 						itsPlayerRankString = RankStringProvider.GetRankString(array[0]);
-						itsPlayerRankDetString = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RankStringProvider.GetRankString(array[0]), " ("), (object)array[0]), ","), (object)array[1]), ")");
+						itsPlayerRankDetString = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RankStringProvider.GetRankString(array[0]), " ("), array[0]), ","), array[1]), ")");
 					}
 					else
 					{

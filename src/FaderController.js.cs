@@ -30,7 +30,7 @@ public class FaderController : MonoBehaviour
 
 	public virtual void Start()
 	{
-		itsRenderer = ((Component)((Component)this).transform.Find("FaderPlane")).GetComponent<Renderer>();
+		itsRenderer = transform.Find("FaderPlane").GetComponent<Renderer>();
 		// Reading .material gives this renderer its own material instance, so changing alpha does
 		// not touch other objects that share the asset.
 		itsMaterial = itsRenderer.material;

@@ -216,7 +216,7 @@ public class GameMasterController : MonoBehaviour
 			itsAudio.PlayOneShot(itsLevelMovedSoundClip, itsLevelMovedSoundVolume);
 		}
 		theDummyPlayer = GameObject.FindWithTag("DummyPlayer");
-		if ((bool)theDummyPlayer)
+		if (theDummyPlayer)
 		{
 			Destroy(theDummyPlayer);
 		}
@@ -1218,7 +1218,7 @@ public class GameMasterController : MonoBehaviour
 			}
 			break;
 		}
-		if ((bool)itsBattleTarget)
+		if (itsBattleTarget)
 		{
 			switch (itsBattleTarget.itsClass)
 			{
@@ -1260,7 +1260,7 @@ public class GameMasterController : MonoBehaviour
 		// Fog is cleared on the cells between the two ends before the beam is created, so the path
 		// is visible while it flies.
 		gameMasterController.FogClear();
-		itsBeamInstance = (Instantiate(itsBeamP) as GameObject);
+		itsBeamInstance = Instantiate(itsBeamP);
 		itsBeamInstance.GetComponent<BeamAction>().SetTarget(itsPlayerCell, itsBattleTarget);
 	}
 
@@ -1268,7 +1268,7 @@ public class GameMasterController : MonoBehaviour
 	{
 		GameMasterController gameMasterController = this;
 		gameMasterController.FogClear();
-		itsBeamInstance = (Instantiate(itsBeamE) as GameObject);
+		itsBeamInstance = Instantiate(itsBeamE);
 		itsBeamInstance.GetComponent<BeamAction>().SetTarget(itsBattleTarget, itsPlayerCell);
 	}
 
@@ -1401,7 +1401,7 @@ public class GameMasterController : MonoBehaviour
 	{
 		int[] array = null;
 		itsPlayerCell.SetPlayerStatus(0, 0);
-		itsExplosionInstance = (Instantiate(itsExplosionP, (itsPlayerCell.transform.position + Vector3.up), Quaternion.identity) as GameObject);
+		itsExplosionInstance = Instantiate(itsExplosionP, (itsPlayerCell.transform.position + Vector3.up), Quaternion.identity);
 		Instantiate(itsExplosionI, (itsPlayerCell.transform.position + Vector3.up), Quaternion.identity);
 		array = UserPrefsManager.GetIntTable("01B04");
 		if (array != null)
@@ -1437,7 +1437,7 @@ public class GameMasterController : MonoBehaviour
 	private void DestroyEnemy()
 	{
 		itsBattleTarget.SetCellType(1, 0, 0, false);
-		itsExplosionInstance = (Instantiate(itsExplosionE, (itsBattleTarget.transform.position + Vector3.up), Quaternion.identity) as GameObject);
+		itsExplosionInstance = Instantiate(itsExplosionE, (itsBattleTarget.transform.position + Vector3.up), Quaternion.identity);
 		Instantiate(itsExplosionI, (itsBattleTarget.transform.position + Vector3.up), Quaternion.identity);
 	}
 
@@ -1542,7 +1542,7 @@ public class GameMasterController : MonoBehaviour
 	private void BuildGameCell(int theIndexX, int theIndexZ, int theIndexT, int theClass, int theType, int theDirection, bool theFogMode)
 	{
 		GameObject gameObject = null;
-		gameObject = (Instantiate(itsGameCell, new Vector3((float)theIndexX - 12.5f, 0f, (float)theIndexZ - 12.5f), Quaternion.identity) as GameObject);
+		gameObject = Instantiate(itsGameCell, new Vector3((float)theIndexX - 12.5f, 0f, (float)theIndexZ - 12.5f), Quaternion.identity);
 		gameObject.name = "GameCell" + theIndexX.ToString("D2") + theIndexZ.ToString("D2");
 		gameObject.transform.parent = transform;
 		itsGameTable[theIndexT] = gameObject.GetComponent<GameCellController>();

@@ -30,7 +30,7 @@ public class ScreenManager : MonoBehaviour
 	private static Vector2 itsGuiView;
 
 	[NonSerialized]
-	private static Vector2 itsStandardSize = new Vector2((float)800, (float)600);
+	private static Vector2 itsStandardSize = new Vector2(800, 600);
 
 	[NonSerialized]
 	private static Vector2 itsCurrentSize;
@@ -52,8 +52,8 @@ public class ScreenManager : MonoBehaviour
 	public virtual void Awake()
 	{
 		ScreenManager screenManager = this;
-		itsCamera = ((Component)this).GetComponent<Camera>();
-		itsStandardSize = new Vector2((float)itsStandardWidth, (float)itsStandardHeight);
+		itsCamera = GetComponent<Camera>();
+		itsStandardSize = new Vector2(itsStandardWidth, itsStandardHeight);
 		// The factor of 90 appears in both aspects, so it cancels in the ratio used.
 		itsStandardAspect = 90f * (float)itsStandardWidth / (float)itsStandardHeight;
 		itsCurrentWidth = itsStandardWidth;
@@ -110,7 +110,7 @@ public class ScreenManager : MonoBehaviour
 		float theView = default(float);
 		itsCurrentAspect = 90f * (float)itsCurrentWidth / (float)itsCurrentHeight;
 		itsAspectScale = itsCurrentAspect / itsStandardAspect;
-		itsCurrentSize = new Vector2((float)itsCurrentWidth, (float)itsCurrentHeight);
+		itsCurrentSize = new Vector2(itsCurrentWidth, itsCurrentHeight);
 		// Exact float equality. This camera is enabled only when letterboxing is needed, so it can
 		// draw the bars.
 		if (itsAspectScale == 1f)
@@ -135,16 +135,16 @@ public class ScreenManager : MonoBehaviour
 			{
 				itsGuiScale = 1f * (float)itsCurrentHeight / (float)itsStandardHeight;
 				theView = (float)itsStandardWidth * itsGuiScale / (float)itsCurrentWidth;
-				itsGuiOffset = new Vector2((1 - theView) / 2, (float)0);
-				itsGuiView = new Vector2(theView, (float)1);
+				itsGuiOffset = new Vector2((1 - theView) / 2, 0);
+				itsGuiView = new Vector2(theView, 1);
 			}
 			else
 			{
 				// A taller screen gets bars above and below instead.
 				itsGuiScale = 1f * (float)itsCurrentWidth / (float)itsStandardWidth;
 				theView = (float)itsStandardHeight * itsGuiScale / (float)itsCurrentHeight;
-				itsGuiOffset = new Vector2((float)0, (1 - theView) / 2);
-				itsGuiView = new Vector2((float)1, theView);
+				itsGuiOffset = new Vector2(0, (1 - theView) / 2);
+				itsGuiView = new Vector2(1, theView);
 			}
 		}
 	}
@@ -164,16 +164,16 @@ public class ScreenManager : MonoBehaviour
 		if (0f >= itsGuiScale)
 		{
 			theTranslation = Vector3.zero;
-			theRotation = Quaternion.Euler((float)0, (float)0, theAngle);
-			theScale = new Vector3(1f * (float)Screen.width / itsStandardSize.x, 1f * (float)Screen.height / itsStandardSize.y, (float)1) * theSize;
+			theRotation = Quaternion.Euler(0, 0, theAngle);
+			theScale = new Vector3(1f * (float)Screen.width / itsStandardSize.x, 1f * (float)Screen.height / itsStandardSize.y, 1) * theSize;
 		}
 		else
 		{
 			// thePosition is a fraction of the visible area. It is converted to pixels inside the
 			// letterboxed view.
 			theTranslation = Vector3.Scale(itsCurrentSize, itsGuiOffset + Vector2.Scale(thePosition, itsGuiView));
-			theRotation = Quaternion.Euler((float)0, (float)0, theAngle);
-			theScale = new Vector3(itsGuiScale, itsGuiScale, (float)1) * theSize;
+			theRotation = Quaternion.Euler(0, 0, theAngle);
+			theScale = new Vector3(itsGuiScale, itsGuiScale, 1) * theSize;
 		}
 		return Matrix4x4.TRS(theTranslation, theRotation, theScale);
 	}

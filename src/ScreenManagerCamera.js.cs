@@ -25,7 +25,7 @@ public class ScreenManagerCamera : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		itsCamera = ((Component)this).GetComponent<Camera>();
+		itsCamera = GetComponent<Camera>();
 		// Base rect is captured in Awake, before ScreenManager changes it.
 		itsCameraRect = itsCamera.rect;
 		itsBaseRect = itsCameraRect;
@@ -54,8 +54,8 @@ public class ScreenManagerCamera : MonoBehaviour
 		{
 			if (!(1f >= itsAspectScale))
 			{
-				itsCameraRect.y = (float)0;
-				itsCameraRect.height = (float)1;
+				itsCameraRect.y = 0;
+				itsCameraRect.height = 1;
 				// Aspect scale above 1 means a wider screen. The width shrinks to 1/scale and is
 				// centred.
 				itsCameraRect.width = 1f / itsAspectScale;
@@ -63,14 +63,14 @@ public class ScreenManagerCamera : MonoBehaviour
 			}
 			else
 			{
-				itsCameraRect.x = (float)0;
-				itsCameraRect.width = (float)1;
+				itsCameraRect.x = 0;
+				itsCameraRect.width = 1;
 				itsCameraRect.height = itsAspectScale;
 				itsCameraRect.y = (1 - itsCameraRect.height) / 2;
 			}
 			// A full-screen base needs no remapping. Any other base is placed proportionally
 			// inside the letterboxed area.
-			if (itsBaseRect != new Rect((float)0, (float)0, (float)1, (float)1))
+			if (itsBaseRect != new Rect(0, 0, 1, 1))
 			{
 				itsCameraRect.x = itsCameraRect.x + itsBaseRect.x * itsCameraRect.width;
 				itsCameraRect.y = itsCameraRect.y + itsBaseRect.y * itsCameraRect.height;

@@ -17,7 +17,7 @@ public class ScreenManagerGui : MonoBehaviour
 
 	public virtual void ChangeMatrix(Matrix4x4 theGuiMatrix)
 	{
-		((Component)this).SendMessage("ChangeGuiMatrix", theGuiMatrix, SendMessageOptions.DontRequireReceiver);
+		SendMessage("ChangeGuiMatrix", theGuiMatrix, SendMessageOptions.DontRequireReceiver);
 	}
 
 	public virtual void Main()

@@ -69,11 +69,11 @@ public class SoundVolumeController : MonoBehaviour
 		GUI.matrix = itsGuiMatrix;
 		// The rectangle is in the standard-resolution GUI space that the matrix scales to the real
 		// screen.
-		GUI.BeginGroup(new Rect((float)600, (float)545, (float)200, (float)55));
-		GUI.DrawTexture(new Rect((float)0, (float)0, (float)200, (float)55), (Texture)itsConsolePicture);
+		GUI.BeginGroup(new Rect(600, 545, 200, 55));
+		GUI.DrawTexture(new Rect(0, 0, 200, 55), itsConsolePicture);
 		if (isActive)
 		{
-			theVolume = (int)GUI.HorizontalSlider(new Rect((float)40, (float)22, (float)136, (float)16), (float)itsSoundVolume, (float)0, (float)128, itsSliderBaseStyle, itsSliderThumbStyle);
+			theVolume = (int)GUI.HorizontalSlider(new Rect(40, 22, 136, 16), itsSoundVolume, 0, 128, itsSliderBaseStyle, itsSliderThumbStyle);
 			if (theVolume != itsSoundVolume)
 			{
 				itsSoundVolume = theVolume;
@@ -83,11 +83,11 @@ public class SoundVolumeController : MonoBehaviour
 			if (isBusy)
 			{
 				// While dragging, the number is shown in place of the icon.
-				GUI.Label(new Rect((float)8, (float)22, (float)23, (float)16), itsSoundVolume.ToString(), itsDisplayStyle);
+				GUI.Label(new Rect(8, 22, 23, 16), itsSoundVolume.ToString(), itsDisplayStyle);
 			}
 			else
 			{
-				GUI.DrawTexture(new Rect((float)17, (float)22, (float)16, (float)16), (Texture)itsIconPicture[itsIconIndex]);
+				GUI.DrawTexture(new Rect(17, 22, 16, 16), itsIconPicture[itsIconIndex]);
 			}
 		}
 		GUI.EndGroup();

@@ -122,9 +122,9 @@ public class UserPrefsManager : MonoBehaviour
 			// Split() with no arguments splits on any whitespace, which matches the single spaces
 			// written by SetIntTable.
 			theParts = theText.Split();
-			theTable = new int[Extensions.get_length((Array)theParts)];
+			theTable = new int[Extensions.get_length(theParts)];
 			theIndex = 0;
-			while (theIndex < Extensions.get_length((Array)theParts))
+			while (theIndex < Extensions.get_length(theParts))
 			{
 				theTable[theIndex] = Convert.ToInt32(theParts[theIndex]);
 				theIndex++;
@@ -144,11 +144,11 @@ public class UserPrefsManager : MonoBehaviour
 		int theIndex = default(int);
 		theText = string.Empty;
 		// Null and empty tables are both stored as "", so both read back as null.
-		if (theTable != null && 0 < Extensions.get_length((Array)theTable))
+		if (theTable != null && 0 < Extensions.get_length(theTable))
 		{
-			theParts = new string[Extensions.get_length((Array)theTable)];
+			theParts = new string[Extensions.get_length(theTable)];
 			theIndex = 0;
-			while (theIndex < Extensions.get_length((Array)theTable))
+			while (theIndex < Extensions.get_length(theTable))
 			{
 				theParts[theIndex] = theTable[theIndex].ToString("D");
 				theIndex++;
