@@ -41,9 +41,8 @@ public class CrownMotor : MonoBehaviour
 			}
 			itsRenderer.enabled = false;
 			itsSpeed = 0f;
-			int theStartX = 15;
 			Vector3 thePosition = itsTransform.position;
-			thePosition.x = theStartX;
+			thePosition.x = 15;
 			itsTransform.position = thePosition;
 			yield return new WaitForSeconds(5);
 		}

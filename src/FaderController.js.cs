@@ -35,9 +35,8 @@ public class FaderController : MonoBehaviour
 		// not touch other objects that share the asset.
 		itsMaterial = itsRenderer.material;
 		// Starts fully opaque (alpha 1 from Awake), so the scene stays covered until FadeIn runs.
-		float theAlpha = itsAlpha;
 		Color theColor = itsMaterial.color;
-		theColor.a = theAlpha;
+		theColor.a = itsAlpha;
 		itsMaterial.color = theColor;
 	}
 
@@ -54,9 +53,8 @@ public class FaderController : MonoBehaviour
 				itsAlpha -= Time.deltaTime * itsFadeSpeed;
 				if (!(0f >= itsAlpha))
 				{
-					float theAlpha = itsAlpha;
 					Color theColor = itsMaterial.color;
-					theColor.a = theAlpha;
+					theColor.a = itsAlpha;
 					itsMaterial.color = theColor;
 				}
 				else
@@ -64,9 +62,8 @@ public class FaderController : MonoBehaviour
 					// Clamps to exactly 0 so the final frame is fully transparent and the next
 					// FadeOut starts from 0.
 					itsAlpha = 0f;
-					float theAlpha = itsAlpha;
 					Color theColor = itsMaterial.color;
-					theColor.a = theAlpha;
+					theColor.a = itsAlpha;
 					itsMaterial.color = theColor;
 					break;
 				}
@@ -92,17 +89,15 @@ public class FaderController : MonoBehaviour
 				itsAlpha += Time.deltaTime * itsFadeSpeed;
 				if (!(itsAlpha >= 1f))
 				{
-					float theAlpha = itsAlpha;
 					Color theColor = itsMaterial.color;
-					theColor.a = theAlpha;
+					theColor.a = itsAlpha;
 					itsMaterial.color = theColor;
 				}
 				else
 				{
 					itsAlpha = 1f;
-					float theAlpha = itsAlpha;
 					Color theColor = itsMaterial.color;
-					theColor.a = theAlpha;
+					theColor.a = itsAlpha;
 					itsMaterial.color = theColor;
 					break;
 				}

@@ -193,8 +193,7 @@ public class GameMasterController : MonoBehaviour
 		if (theResumeFlag)
 		{
 			UserPrefsManager.SetIntEntry("Scene", 1);
-			object arg = UserPrefsManager.GetStringEntry("01B02", "5 5 0 1 1 0 10 0 0 0");
-			UserPrefsManager.SetStringEntry("01B01", arg as string);
+			UserPrefsManager.SetStringEntry("01B01", UserPrefsManager.GetStringEntry("01B02", "5 5 0 1 1 0 10 0 0 0"));
 			UserPrefsManager.SetStringEntry("01B03", "0 0");
 			UserPrefsManager.SaveEntries();
 		}
@@ -261,8 +260,7 @@ public class GameMasterController : MonoBehaviour
 
 	public void Update()
 	{
-		int num = itsPhase;
-		if (num == 2)
+		if (itsPhase == 2)
 		{
 			if (!Input.GetButtonDown("Void"))
 			{
@@ -302,14 +300,13 @@ public class GameMasterController : MonoBehaviour
 				}
 			}
 		}
-		else if (num == 3)
+		else if (itsPhase == 3)
 		{
-			int num2 = itsAction;
-			if (num2 != 1)
+			if (itsAction != 1)
 			{
-				if (num2 != 2)
+				if (itsAction != 2)
 				{
-					if (num2 != 9)
+					if (itsAction != 9)
 					{
 						itsPhase = 2;
 						itsAction = 0;
@@ -393,14 +390,13 @@ public class GameMasterController : MonoBehaviour
 				BattleAction(1);
 			}
 		}
-		else if (num == 4)
+		else if (itsPhase == 4)
 		{
-			int num4 = itsAction;
-			if (num4 != 4)
+			if (itsAction != 4)
 			{
-				if (num4 != 5)
+				if (itsAction != 5)
 				{
-					if (num4 != 9)
+					if (itsAction != 9)
 					{
 						itsPhase = 2;
 						itsAction = 0;
@@ -481,8 +477,7 @@ public class GameMasterController : MonoBehaviour
 							itsPlayerLifeString = ((10 - itsPlayerLife) + " / 10");
 							itsMapLevelManager.LevelRecord(itsGameTable);
 							SavePlayer();
-							object stringEntry = UserPrefsManager.GetStringEntry("01B01", "5 5 0 1 1 0 10 0 0 0");
-							UserPrefsManager.SetStringEntry("01B02", stringEntry as string);
+							UserPrefsManager.SetStringEntry("01B02", UserPrefsManager.GetStringEntry("01B01", "5 5 0 1 1 0 10 0 0 0"));
 							TestRecordLevel();
 							itsAudio.PlayOneShot(itsRecordSoundClip, itsRecordSoundVolume);
 							itsPhase = 2;
@@ -600,15 +595,14 @@ public class GameMasterController : MonoBehaviour
 			GUI.Label(new Rect(5f, 465f, 175f, 30f), itsLuckyStepString, itsLuckyStyle);
 		}
 		GUI.EndGroup();
-		int num = itsPhase;
-		if (num != 2)
+		if (itsPhase != 2)
 		{
-			if (num == 3 || num == 4)
+			if (itsPhase == 3 || itsPhase == 4)
 			{
 				GUI.Button(new Rect(615f, 520f, 80f, 25f), "操作説明", itsButtonStyle);
 				GUI.Button(new Rect(705f, 520f, 80f, 25f), "項目説明", itsButtonStyle);
 			}
-			else if (num == 5)
+			else if (itsPhase == 5)
 			{
 				GUI.DrawTexture(new Rect(0f, 0f, 600f, 600f), itsHelpBkPicture);
 				GUI.BeginGroup(new Rect(5f, 5f, 590f, 590f));
@@ -642,7 +636,6 @@ public class GameMasterController : MonoBehaviour
 
 	private void LoadField(bool theResumeFlag)
 	{
-		GameMasterController gameMasterController = this;
 		int[] array = null;
 		itsMapLevelManager.LevelLoad(itsGameTable, theResumeFlag);
 		itsMapLevel = itsMapLevelManager.RefCurrentLevel();
@@ -698,7 +691,7 @@ public class GameMasterController : MonoBehaviour
 		// the number of lifts left. Example: 12 power shows "2.4".
 		itsPlayerPowerString = (((float)itsPlayerPower * 0.2f).ToString("F1") + " 回");
 		itsPlayerStepString = (itsPlayerStep + " 歩");
-		itsPlayerCell = gameMasterController.PosToCell(itsPlayerPosX, itsPlayerPosZ);
+		itsPlayerCell = PosToCell(itsPlayerPosX, itsPlayerPosZ);
 		itsPlayerCell.SetPlayerStatus(itsPlayerStat, itsPlayerDir);
 		array = UserPrefsManager.GetIntTable("01B03");
 		if (array != null)
@@ -752,7 +745,7 @@ public class GameMasterController : MonoBehaviour
 			itsPlayerRankString = string.Empty;
 			itsPlayerRankDetString = string.Empty;
 		}
-		gameMasterController.WatchNext();
+		WatchNext();
 	}
 
 	private void SavePlayer()
@@ -778,25 +771,22 @@ public class GameMasterController : MonoBehaviour
 
 	private void TurnDirection()
 	{
-		GameMasterController gameMasterController = this;
-		gameMasterController.AimDirection(itsMoveDir);
+		AimDirection(itsMoveDir);
 	}
 
 	private void AimDirection(int theDirection)
 	{
-		GameMasterController gameMasterController = this;
 		itsPlayerDir = theDirection;
 		itsPlayerCell.SetPlayerStatus(itsPlayerStat, itsPlayerDir);
-		gameMasterController.WatchNext();
+		WatchNext();
 	}
 
 	private bool MoveNext()
 	{
-		GameMasterController gameMasterController = this;
 		GameCellController gameCellController = null;
 		bool result = default(bool);
 		result = false;
-		gameCellController = gameMasterController.PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir);
+		gameCellController = PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir);
 		if (gameCellController.itsClass == 1)
 		{
 			gameCellController.SetPlayerStatus(itsPlayerStat, itsPlayerDir);
@@ -804,7 +794,7 @@ public class GameMasterController : MonoBehaviour
 			itsPlayerCell = gameCellController;
 			itsPlayerPosX = itsPlayerCell.itsPosX;
 			itsPlayerPosZ = itsPlayerCell.itsPosZ;
-			gameMasterController.WatchNext();
+			WatchNext();
 			result = true;
 		}
 		return result;
@@ -812,13 +802,11 @@ public class GameMasterController : MonoBehaviour
 
 	private void WatchNext()
 	{
-		GameMasterController gameMasterController = this;
-		gameMasterController.PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir).ClearFog();
+		PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir).ClearFog();
 	}
 
 	private bool LiftUp()
 	{
-		GameMasterController gameMasterController = this;
 		GameCellController gameCellController = null;
 		bool result = default(bool);
 		result = false;
@@ -826,7 +814,7 @@ public class GameMasterController : MonoBehaviour
 		// have type above 0 and cannot be lifted.
 		if (4 < itsPlayerPower)
 		{
-			gameCellController = gameMasterController.PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir);
+			gameCellController = PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir);
 			if (gameCellController.itsClass == 2 && gameCellController.itsType == 0)
 			{
 				itsPlayerPower -= 5;
@@ -844,9 +832,8 @@ public class GameMasterController : MonoBehaviour
 
 	private void LiftDown()
 	{
-		GameMasterController gameMasterController = this;
 		GameCellController gameCellController = null;
-		gameCellController = gameMasterController.PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir);
+		gameCellController = PosToNext(itsPlayerPosX, itsPlayerPosZ, itsPlayerDir);
 		// A block can only be dropped onto empty floor of type 0 ahead. Otherwise the player keeps
 		// carrying it, with no cost and no message.
 		if (gameCellController.itsClass == 1 && gameCellController.itsType == 0)
@@ -859,9 +846,7 @@ public class GameMasterController : MonoBehaviour
 
 	private int BattleAction(int theActionType)
 	{
-		GameMasterController gameMasterController = this;
 		int num2 = 0;
-		num2 = 0;
 		if (0 < theActionType)
 		{
 			itsBattleRange = 0;
@@ -919,31 +904,30 @@ public class GameMasterController : MonoBehaviour
 		}
 		else
 		{
-			int num3 = itsBattlePhase;
-			if (num3 != 1)
+			if (itsBattlePhase != 1)
 			{
-				if (num3 == 2)
+				if (itsBattlePhase == 2)
 				{
-					gameMasterController.BeamEnemy();
+					BeamEnemy();
 					itsBattlePhase = 3;
 				}
-				else if (num3 == 3)
+				else if (itsBattlePhase == 3)
 				{
 					if (!itsBeamInstance)
 					{
-						if (gameMasterController.HitPlayer())
+						if (HitPlayer())
 						{
-							gameMasterController.DestroyPlayer();
+							DestroyPlayer();
 							itsBattlePhase = 4;
 						}
 						else
 						{
-							gameMasterController.AimDirection(itsBattleDir);
+							AimDirection(itsBattleDir);
 							itsBattlePhase = 5;
 						}
 					}
 				}
-				else if (num3 == 4)
+				else if (itsBattlePhase == 4)
 				{
 					if (!itsExplosionInstance)
 					{
@@ -951,18 +935,18 @@ public class GameMasterController : MonoBehaviour
 						itsBattlePhase = 99;
 					}
 				}
-				else if (num3 == 5)
+				else if (itsBattlePhase == 5)
 				{
-					gameMasterController.BeamPlayer();
+					BeamPlayer();
 					itsBattlePhase = 6;
 				}
-				else if (num3 == 6)
+				else if (itsBattlePhase == 6)
 				{
 					if (!itsBeamInstance)
 					{
-						if (gameMasterController.HitEnemy())
+						if (HitEnemy())
 						{
-							gameMasterController.DestroyEnemy();
+							DestroyEnemy();
 							itsBattlePhase = 7;
 						}
 						else
@@ -973,27 +957,27 @@ public class GameMasterController : MonoBehaviour
 						}
 					}
 				}
-				else if (num3 == 7)
+				else if (itsBattlePhase == 7)
 				{
 					if (!itsExplosionInstance)
 					{
 						itsBattlePhase = 1;
 					}
 				}
-				else if (num3 != 11)
+				else if (itsBattlePhase != 11)
 				{
-					switch (num3)
+					switch (itsBattlePhase)
 					{
 					case 15:
-						gameMasterController.BeamPlayer();
+						BeamPlayer();
 						itsBattlePhase = 16;
 						break;
 					case 16:
 						if (!itsBeamInstance)
 						{
-							if (gameMasterController.HitEnemy())
+							if (HitEnemy())
 							{
-								gameMasterController.DestroyEnemy();
+								DestroyEnemy();
 								itsBattlePhase = 17;
 							}
 							else
@@ -1013,8 +997,7 @@ public class GameMasterController : MonoBehaviour
 						do
 						{
 							itsBattleRange++;
-							int num4 = gameMasterController.TestTarget();
-							switch (num4)
+							switch (TestTarget())
 							{
 							case 2:
 								itsBattlePhase = 22;
@@ -1032,15 +1015,15 @@ public class GameMasterController : MonoBehaviour
 						while (itsBattlePhase == 21);
 						break;
 					case 22:
-						gameMasterController.BeamEnemy();
+						BeamEnemy();
 						itsBattlePhase = 23;
 						break;
 					case 23:
 						if (!itsBeamInstance)
 						{
-							if (gameMasterController.HitPlayer())
+							if (HitPlayer())
 							{
-								gameMasterController.DestroyPlayer();
+								DestroyPlayer();
 								itsBattlePhase = 24;
 							}
 							else
@@ -1057,15 +1040,15 @@ public class GameMasterController : MonoBehaviour
 						}
 						break;
 					case 25:
-						gameMasterController.BeamPlayer();
+						BeamPlayer();
 						itsBattlePhase = 26;
 						break;
 					case 26:
 						if (!itsBeamInstance)
 						{
-							if (gameMasterController.HitEnemy())
+							if (HitEnemy())
 							{
-								gameMasterController.DestroyEnemy();
+								DestroyEnemy();
 								itsBattlePhase = 27;
 							}
 							else
@@ -1092,8 +1075,7 @@ public class GameMasterController : MonoBehaviour
 					do
 					{
 						itsBattleRange++;
-						int num5 = gameMasterController.TestTarget();
-						switch (num5)
+						switch (TestTarget())
 						{
 						case 1:
 						case 2:
@@ -1134,8 +1116,7 @@ public class GameMasterController : MonoBehaviour
 						// mean a block or the edge, which ends that direction.
 						if (itsBattleStat[itsBattleDir] < 6)
 						{
-							int num6 = gameMasterController.TestTarget();
-							switch (num6)
+							switch (TestTarget())
 							{
 							case 2:
 								itsBattlePhase = 2;
@@ -1180,7 +1161,6 @@ public class GameMasterController : MonoBehaviour
 
 	private int TestTarget()
 	{
-		GameMasterController gameMasterController = this;
 		int num = 0;
 		int result = default(int);
 		itsBattleTarget = null;
@@ -1193,28 +1173,28 @@ public class GameMasterController : MonoBehaviour
 			num = itsPlayerPosZ + itsBattleRange;
 			if (num < 25)
 			{
-				itsBattleTarget = gameMasterController.PosToCell(itsPlayerPosX, num);
+				itsBattleTarget = PosToCell(itsPlayerPosX, num);
 			}
 			break;
 		case 1:
 			num = itsPlayerPosX + itsBattleRange;
 			if (num < 25)
 			{
-				itsBattleTarget = gameMasterController.PosToCell(num, itsPlayerPosZ);
+				itsBattleTarget = PosToCell(num, itsPlayerPosZ);
 			}
 			break;
 		case 2:
 			num = itsPlayerPosZ - itsBattleRange;
 			if (0 < num)
 			{
-				itsBattleTarget = gameMasterController.PosToCell(itsPlayerPosX, num);
+				itsBattleTarget = PosToCell(itsPlayerPosX, num);
 			}
 			break;
 		case 3:
 			num = itsPlayerPosX - itsBattleRange;
 			if (0 < num)
 			{
-				itsBattleTarget = gameMasterController.PosToCell(num, itsPlayerPosZ);
+				itsBattleTarget = PosToCell(num, itsPlayerPosZ);
 			}
 			break;
 		}
@@ -1256,25 +1236,22 @@ public class GameMasterController : MonoBehaviour
 
 	private void BeamPlayer()
 	{
-		GameMasterController gameMasterController = this;
 		// Fog is cleared on the cells between the two ends before the beam is created, so the path
 		// is visible while it flies.
-		gameMasterController.FogClear();
+		FogClear();
 		itsBeamInstance = Instantiate(itsBeamP);
 		itsBeamInstance.GetComponent<BeamAction>().SetTarget(itsPlayerCell, itsBattleTarget);
 	}
 
 	private void BeamEnemy()
 	{
-		GameMasterController gameMasterController = this;
-		gameMasterController.FogClear();
+		FogClear();
 		itsBeamInstance = Instantiate(itsBeamE);
 		itsBeamInstance.GetComponent<BeamAction>().SetTarget(itsBattleTarget, itsPlayerCell);
 	}
 
 	private void FogClear()
 	{
-		GameMasterController gameMasterController = this;
 		int num = 0;
 		int num2 = 0;
 		int num3 = 0;
@@ -1291,7 +1268,7 @@ public class GameMasterController : MonoBehaviour
 			{
 				for (num5 = num2 + 1; num5 < num4; num5++)
 				{
-					gameCellController = gameMasterController.PosToCell(num, num5);
+					gameCellController = PosToCell(num, num5);
 					if (gameCellController.itsFogMode)
 					{
 						gameCellController.SetFogMode(false);
@@ -1302,7 +1279,7 @@ public class GameMasterController : MonoBehaviour
 			{
 				for (num5 = num4 + 1; num5 < num2; num5++)
 				{
-					gameCellController = gameMasterController.PosToCell(num, num5);
+					gameCellController = PosToCell(num, num5);
 					if (gameCellController.itsFogMode)
 					{
 						gameCellController.SetFogMode(false);
@@ -1316,7 +1293,7 @@ public class GameMasterController : MonoBehaviour
 			{
 				for (num5 = num + 1; num5 < num3; num5++)
 				{
-					gameCellController = gameMasterController.PosToCell(num5, num2);
+					gameCellController = PosToCell(num5, num2);
 					if (gameCellController.itsFogMode)
 					{
 						gameCellController.SetFogMode(false);
@@ -1327,7 +1304,7 @@ public class GameMasterController : MonoBehaviour
 			{
 				for (num5 = num3 + 1; num5 < num; num5++)
 				{
-					gameCellController = gameMasterController.PosToCell(num5, num2);
+					gameCellController = PosToCell(num5, num2);
 					if (gameCellController.itsFogMode)
 					{
 						gameCellController.SetFogMode(false);
@@ -1359,7 +1336,6 @@ public class GameMasterController : MonoBehaviour
 
 	private bool HitEnemy()
 	{
-		GameMasterController gameMasterController = this;
 		int num = 0;
 		// The gap is taken without the bonus level. A shot only destroys the enemy when gap -
 		// bonus < 4; for example, gap 4 with bonus 1 still hits. Only a positive gap earns points,
@@ -1377,7 +1353,7 @@ public class GameMasterController : MonoBehaviour
 					itsPlayerLevel++;
 					itsPlayerPoint = 0;
 					itsPlayerLevelString = (itsPlayerLevel + " 階");
-					StartCoroutine(gameMasterController.LevelUpChime());
+					StartCoroutine(LevelUpChime());
 				}
 				itsPlayerPointString = ((100 - itsPlayerPoint) + " / 100");
 			}
@@ -1453,22 +1429,21 @@ public class GameMasterController : MonoBehaviour
 
 	private GameCellController PosToNext(int thePosX, int thePosZ, int theDirection)
 	{
-		GameMasterController gameMasterController = this;
 		GameCellController result = null;
 		switch (theDirection)
 		{
 		case 0:
-			result = gameMasterController.PosToCell(thePosX, thePosZ + 1);
+			result = PosToCell(thePosX, thePosZ + 1);
 			// Direction 0 is +Z and 1 is +X. Any value outside 0..3 gives null.
 			break;
 		case 1:
-			result = gameMasterController.PosToCell(thePosX + 1, thePosZ);
+			result = PosToCell(thePosX + 1, thePosZ);
 			break;
 		case 2:
-			result = gameMasterController.PosToCell(thePosX, thePosZ - 1);
+			result = PosToCell(thePosX, thePosZ - 1);
 			break;
 		case 3:
-			result = gameMasterController.PosToCell(thePosX - 1, thePosZ);
+			result = PosToCell(thePosX - 1, thePosZ);
 			break;
 		default:
 			result = null;
@@ -1479,8 +1454,7 @@ public class GameMasterController : MonoBehaviour
 
 	private GameCellController PosToCell(int thePosX, int thePosZ)
 	{
-		GameMasterController gameMasterController = this;
-		return itsGameTable[gameMasterController.PosToIndex(thePosX, thePosZ)];
+		return itsGameTable[PosToIndex(thePosX, thePosZ)];
 	}
 
 	/// <summary>
@@ -1495,7 +1469,6 @@ public class GameMasterController : MonoBehaviour
 
 	public void BuildCellMap()
 	{
-		GameMasterController gameMasterController = this;
 		int thePosX = 0;
 		int thePosZ = 0;
 		int theIndexT = 0;
@@ -1504,38 +1477,38 @@ public class GameMasterController : MonoBehaviour
 		// checks elsewhere stop at 0 and 25.
 		itsGameTable = new GameCellController[676];
 		theIndexT = 0;
-		gameMasterController.BuildGameCell(0, 0, theIndexT, 0, 5, 0, false);
+		BuildGameCell(0, 0, theIndexT, 0, 5, 0, false);
 		theIndexT++;
 		// The build order must follow PosToIndex exactly, since theIndexT is only incremented and
 		// never computed from the position. Each x column writes z = 0..25 in order, so reordering
 		// these loops would put cells under the wrong index.
 		for (thePosZ = 1; thePosZ < 25; thePosZ++)
 		{
-			gameMasterController.BuildGameCell(0, thePosZ, theIndexT, 0, 3, 0, false);
+			BuildGameCell(0, thePosZ, theIndexT, 0, 3, 0, false);
 			theIndexT++;
 		}
-		gameMasterController.BuildGameCell(0, 25, theIndexT, 0, 0, 0, false);
+		BuildGameCell(0, 25, theIndexT, 0, 0, 0, false);
 		theIndexT++;
 		for (thePosX = 1; thePosX < 25; thePosX++)
 		{
-			gameMasterController.BuildGameCell(thePosX, 0, theIndexT, 0, 6, 0, false);
+			BuildGameCell(thePosX, 0, theIndexT, 0, 6, 0, false);
 			theIndexT++;
 			for (thePosZ = 1; thePosZ < 25; thePosZ++)
 			{
-				gameMasterController.BuildGameCell(thePosX, thePosZ, theIndexT, 1, 0, 0, true);
+				BuildGameCell(thePosX, thePosZ, theIndexT, 1, 0, 0, true);
 				theIndexT++;
 			}
-			gameMasterController.BuildGameCell(thePosX, 25, theIndexT, 0, 1, 0, false);
+			BuildGameCell(thePosX, 25, theIndexT, 0, 1, 0, false);
 			theIndexT++;
 		}
-		gameMasterController.BuildGameCell(25, 0, theIndexT, 0, 7, 0, false);
+		BuildGameCell(25, 0, theIndexT, 0, 7, 0, false);
 		theIndexT++;
 		for (thePosZ = 1; thePosZ < 25; thePosZ++)
 		{
-			gameMasterController.BuildGameCell(25, thePosZ, theIndexT, 0, 4, 0, false);
+			BuildGameCell(25, thePosZ, theIndexT, 0, 4, 0, false);
 			theIndexT++;
 		}
-		gameMasterController.BuildGameCell(25, 25, theIndexT, 0, 2, 0, false);
+		BuildGameCell(25, 25, theIndexT, 0, 2, 0, false);
 		theIndexT++;
 	}
 

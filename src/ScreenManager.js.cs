@@ -51,14 +51,13 @@ public class ScreenManager : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		ScreenManager screenManager = this;
 		itsCamera = GetComponent<Camera>();
 		itsStandardSize = new Vector2(itsStandardWidth, itsStandardHeight);
 		// The factor of 90 appears in both aspects, so it cancels in the ratio used.
 		itsStandardAspect = 90f * (float)itsStandardWidth / (float)itsStandardHeight;
 		itsCurrentWidth = itsStandardWidth;
 		itsCurrentHeight = itsStandardHeight;
-		screenManager.SetupAspect();
+		SetupAspect();
 	}
 
 	public virtual IEnumerator Start()
@@ -94,10 +93,9 @@ public class ScreenManager : MonoBehaviour
 				if (theScreenManagerGuis != null)
 				{
 					int theIndex = 0;
-					ScreenManagerGui[] theList = theScreenManagerGuis;
-					for (int theCount = theList.Length; theIndex < theCount; theIndex++)
+					for (int theCount = theScreenManagerGuis.Length; theIndex < theCount; theIndex++)
 					{
-						theList[theIndex].ChangeMatrix(GetGuiMatrix(Vector2.zero, 1f, 0f));
+						theScreenManagerGuis[theIndex].ChangeMatrix(GetGuiMatrix(Vector2.zero, 1f, 0f));
 					}
 				}
 			}
