@@ -105,7 +105,7 @@ public class EntranceHallManager : MonoBehaviour
 	
 	private string itsPlayerPowerString;
 	
-	private string itsPlayerStepStriing;
+	private string itsPlayerStepString;
 	
 	private bool isTopLevelRecord;
 
@@ -158,9 +158,9 @@ public class EntranceHallManager : MonoBehaviour
 		// the right scale; ChangeGuiMatrix can replace it later.
 		itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
 		yield return new WaitForSeconds(0.1f);
-		FaderController itsFader = (FaderController)transform.Find("MenuFader").GetComponent(typeof(FaderController));
-		StartCoroutine(itsFader.FadeIn());
-		while (itsFader.RefPhase() != 2)
+		FaderController theFader = (FaderController)transform.Find("MenuFader").GetComponent(typeof(FaderController));
+		StartCoroutine(theFader.FadeIn());
+		while (theFader.RefPhase() != 2)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -186,8 +186,8 @@ public class EntranceHallManager : MonoBehaviour
 			isConsoleActive = false;
 			SendMessage("ConsoleStop");
 		}
-		StartCoroutine(itsFader.FadeOut());
-		while (itsFader.RefPhase() != 0)
+		StartCoroutine(theFader.FadeOut());
+		while (theFader.RefPhase() != 0)
 		{
 			yield return new WaitForSeconds(0.1f);
 		}
@@ -360,7 +360,7 @@ public class EntranceHallManager : MonoBehaviour
 			GUI.Label(new Rect(20, 320, 185, 15), "持ち上げ可能", itsLabelStyle);
 			GUI.Label(new Rect(5, 335, 175, 30), itsPlayerPowerString, itsConsoleStyle);
 			GUI.Label(new Rect(20, 370, 185, 15), "歩いた距離", itsLabelStyle);
-			GUI.Label(new Rect(5, 385, 175, 30), itsPlayerStepStriing, itsConsoleStyle);
+			GUI.Label(new Rect(5, 385, 175, 30), itsPlayerStepString, itsConsoleStyle);
 		}
 		GUI.EndGroup();
 		if (0 < itsPhase && itsPhase < 6)
@@ -585,7 +585,7 @@ public class EntranceHallManager : MonoBehaviour
 						// The stored count is scaled by 0.2 and shown with one decimal, so 7
 						// becomes "1.4 回".
 						itsPlayerPowerString = RuntimeServices.op_Addition((array[7] * 0.2f).ToString("F1"), " 回");
-						itsPlayerStepStriing = RuntimeServices.op_Addition(array[8].ToString(), " 歩");
+						itsPlayerStepString = RuntimeServices.op_Addition(array[8].ToString(), " 歩");
 					}
 					else
 					{
@@ -595,7 +595,7 @@ public class EntranceHallManager : MonoBehaviour
 						itsPlayerPointString = "100 / 100";
 						itsPlayerLifeString = "0 / 10";
 						itsPlayerPowerString = "0.0 回";
-						itsPlayerStepStriing = "0 歩";
+						itsPlayerStepString = "0 歩";
 					}
 				}
 				else
@@ -604,7 +604,7 @@ public class EntranceHallManager : MonoBehaviour
 					itsPlayerPointString = "100 / 100";
 					itsPlayerLifeString = "0 / 10";
 					itsPlayerPowerString = "0.0 回";
-					itsPlayerStepStriing = "0 歩";
+					itsPlayerStepString = "0 歩";
 				}
 				array = UserPrefsManager.GetIntTable("01B04");
 				if (array != null)

@@ -129,7 +129,7 @@ public class GameMasterController : MonoBehaviour
 
 	private int itsMoveDir;
 
-	private string itsEntryname;
+	private string itsEntryName;
 
 	private GameObject itsBeamInstance;
 
@@ -197,7 +197,7 @@ public class GameMasterController : MonoBehaviour
 			UserPrefsManager.SetStringEntry("01B03", "0 0");
 			UserPrefsManager.SaveEntries();
 		}
-		itsEntryname = UserPrefsManager.GetStringEntry("EntryName", "?");
+		itsEntryName = UserPrefsManager.GetStringEntry("EntryName", "?");
 		LoadField(theResumeFlag);
 		SendMessage("ConsoleStart");
 		itsGuiMatrix = ScreenManager.GetGuiMatrix(Vector2.zero, 1, 0);
@@ -413,10 +413,10 @@ public class GameMasterController : MonoBehaviour
 				}
 				else
 				{
-					int num5 = BattleAction(0);
-					if (num5 != 8)
+					int theResult = BattleAction(0);
+					if (theResult != 8)
 					{
-						if (num5 == 9)
+						if (theResult == 9)
 						{
 							itsPhase = 6;
 							itsAction = 9;
@@ -488,10 +488,10 @@ public class GameMasterController : MonoBehaviour
 			}
 			else
 			{
-				int num6 = BattleAction(0);
-				if (num6 != 8)
+				int theResult = BattleAction(0);
+				if (theResult != 8)
 				{
-					if (num6 == 9)
+					if (theResult == 9)
 					{
 						itsPhase = 6;
 						itsAction = 9;
@@ -508,35 +508,35 @@ public class GameMasterController : MonoBehaviour
 
 	private void TestRecordLevel()
 	{
-		int num = 0;
+		int theRecordedLevel = 0;
 		int[] array = null;
-		int num2 = 0;
-		int num3 = 0;
-		num = itsMapLevelManager.RefRecordedLevel();
-		if (itsRecordLevel < num)
+		int theRankValue = 0;
+		int theDeathCount = 0;
+		theRecordedLevel = itsMapLevelManager.RefRecordedLevel();
+		if (itsRecordLevel < theRecordedLevel)
 		{
 			array = UserPrefsManager.GetIntTable("01B04");
 			if (array != null)
 			{
 				if (2 <= array.Length)
 				{
-					num2 = array[0];
-					num3 = array[1];
+					theRankValue = array[0];
+					theDeathCount = array[1];
 					// On a new record floor, the first number rises only if the second is 0,
 					// meaning no death since the last rank change. Otherwise the record only
 					// clears the death count.
-					if (num3 == 0)
+					if (theDeathCount == 0)
 					{
-						num2++;
-						array[0] = num2;
+						theRankValue++;
+						array[0] = theRankValue;
 					}
 					else
 					{
-						num3 = 0;
-						array[1] = num3;
+						theDeathCount = 0;
+						array[1] = theDeathCount;
 					}
-					itsPlayerRankString = RankStringProvider.GetRankString(num2);
-					itsPlayerRankDetString = "" + RankStringProvider.GetRankString(num2) + " (" + num2 + "," + num3 + ")";
+					itsPlayerRankString = RankStringProvider.GetRankString(theRankValue);
+					itsPlayerRankDetString = "" + RankStringProvider.GetRankString(theRankValue) + " (" + theRankValue + "," + theDeathCount + ")";
 				}
 				else
 				{
@@ -556,7 +556,7 @@ public class GameMasterController : MonoBehaviour
 				itsPlayerRankDetString = " (0,0)";
 			}
 			UserPrefsManager.SetIntTable("01B04", array);
-			itsRecordLevel = num;
+			itsRecordLevel = theRecordedLevel;
 		}
 	}
 
@@ -846,7 +846,7 @@ public class GameMasterController : MonoBehaviour
 
 	private int BattleAction(int theActionType)
 	{
-		int num2 = 0;
+		int theResult = 0;
 		if (0 < theActionType)
 		{
 			itsBattleRange = 0;
@@ -931,7 +931,7 @@ public class GameMasterController : MonoBehaviour
 				{
 					if (!itsExplosionInstance)
 					{
-						num2 = 9;
+						theResult = 9;
 						itsBattlePhase = 99;
 					}
 				}
@@ -982,7 +982,7 @@ public class GameMasterController : MonoBehaviour
 							}
 							else
 							{
-								num2 = 8;
+								theResult = 8;
 								itsBattlePhase = 99;
 							}
 						}
@@ -1007,7 +1007,7 @@ public class GameMasterController : MonoBehaviour
 								break;
 							case 8:
 							case 9:
-								num2 = 8;
+								theResult = 8;
 								itsBattlePhase = 99;
 								break;
 							}
@@ -1035,7 +1035,7 @@ public class GameMasterController : MonoBehaviour
 					case 24:
 						if (!itsExplosionInstance)
 						{
-							num2 = 9;
+							theResult = 9;
 							itsBattlePhase = 99;
 						}
 						break;
@@ -1053,7 +1053,7 @@ public class GameMasterController : MonoBehaviour
 							}
 							else
 							{
-								num2 = 8;
+								theResult = 8;
 								itsBattlePhase = 99;
 							}
 						}
@@ -1066,7 +1066,7 @@ public class GameMasterController : MonoBehaviour
 						break;
 					default:
 						print("Incorrect BattlePhase " + itsBattlePhase);
-						num2 = 9;
+						theResult = 9;
 						break;
 					}
 				}
@@ -1083,7 +1083,7 @@ public class GameMasterController : MonoBehaviour
 							break;
 						case 8:
 						case 9:
-							num2 = 8;
+							theResult = 8;
 							itsBattlePhase = 99;
 							break;
 						}
@@ -1149,19 +1149,19 @@ public class GameMasterController : MonoBehaviour
 						}
 						else
 						{
-							num2 = 8;
+							theResult = 8;
 							itsBattlePhase = 99;
 						}
 					}
 				}
 			}
 		}
-		return num2;
+		return theResult;
 	}
 
 	private int TestTarget()
 	{
-		int num = 0;
+		int thePos = 0;
 		int result = default(int);
 		itsBattleTarget = null;
 		result = 0;
@@ -1170,31 +1170,31 @@ public class GameMasterController : MonoBehaviour
 		case 0:
 			// Directions 0..3 are +Z, +X, -Z, -X, the same as in PosToNext. Cells past 24 or at 0
 			// or below are border cells and get no target, so TestTarget returns 9.
-			num = itsPlayerPosZ + itsBattleRange;
-			if (num < 25)
+			thePos = itsPlayerPosZ + itsBattleRange;
+			if (thePos < 25)
 			{
-				itsBattleTarget = PosToCell(itsPlayerPosX, num);
+				itsBattleTarget = PosToCell(itsPlayerPosX, thePos);
 			}
 			break;
 		case 1:
-			num = itsPlayerPosX + itsBattleRange;
-			if (num < 25)
+			thePos = itsPlayerPosX + itsBattleRange;
+			if (thePos < 25)
 			{
-				itsBattleTarget = PosToCell(num, itsPlayerPosZ);
+				itsBattleTarget = PosToCell(thePos, itsPlayerPosZ);
 			}
 			break;
 		case 2:
-			num = itsPlayerPosZ - itsBattleRange;
-			if (0 < num)
+			thePos = itsPlayerPosZ - itsBattleRange;
+			if (0 < thePos)
 			{
-				itsBattleTarget = PosToCell(itsPlayerPosX, num);
+				itsBattleTarget = PosToCell(itsPlayerPosX, thePos);
 			}
 			break;
 		case 3:
-			num = itsPlayerPosX - itsBattleRange;
-			if (0 < num)
+			thePos = itsPlayerPosX - itsBattleRange;
+			if (0 < thePos)
 			{
-				itsBattleTarget = PosToCell(num, itsPlayerPosZ);
+				itsBattleTarget = PosToCell(thePos, itsPlayerPosZ);
 			}
 			break;
 		}
@@ -1252,62 +1252,62 @@ public class GameMasterController : MonoBehaviour
 
 	private void FogClear()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		GameCellController gameCellController = null;
-		num = itsPlayerCell.itsPosX;
-		num2 = itsPlayerCell.itsPosZ;
-		num3 = itsBattleTarget.itsPosX;
-		num4 = itsBattleTarget.itsPosZ;
-		if (num == num3)
+		int thePlayerPosX = 0;
+		int thePlayerPosZ = 0;
+		int theTargetPosX = 0;
+		int theTargetPosZ = 0;
+		int thePos = 0;
+		GameCellController theCell = null;
+		thePlayerPosX = itsPlayerCell.itsPosX;
+		thePlayerPosZ = itsPlayerCell.itsPosZ;
+		theTargetPosX = itsBattleTarget.itsPosX;
+		theTargetPosZ = itsBattleTarget.itsPosZ;
+		if (thePlayerPosX == theTargetPosX)
 		{
-			if (num2 < num4)
+			if (thePlayerPosZ < theTargetPosZ)
 			{
-				for (num5 = num2 + 1; num5 < num4; num5++)
+				for (thePos = thePlayerPosZ + 1; thePos < theTargetPosZ; thePos++)
 				{
-					gameCellController = PosToCell(num, num5);
-					if (gameCellController.itsFogMode)
+					theCell = PosToCell(thePlayerPosX, thePos);
+					if (theCell.itsFogMode)
 					{
-						gameCellController.SetFogMode(false);
+						theCell.SetFogMode(false);
 					}
 				}
 			}
 			else
 			{
-				for (num5 = num4 + 1; num5 < num2; num5++)
+				for (thePos = theTargetPosZ + 1; thePos < thePlayerPosZ; thePos++)
 				{
-					gameCellController = PosToCell(num, num5);
-					if (gameCellController.itsFogMode)
+					theCell = PosToCell(thePlayerPosX, thePos);
+					if (theCell.itsFogMode)
 					{
-						gameCellController.SetFogMode(false);
+						theCell.SetFogMode(false);
 					}
 				}
 			}
 		}
-		else if (num2 == num4)
+		else if (thePlayerPosZ == theTargetPosZ)
 		{
-			if (num < num3)
+			if (thePlayerPosX < theTargetPosX)
 			{
-				for (num5 = num + 1; num5 < num3; num5++)
+				for (thePos = thePlayerPosX + 1; thePos < theTargetPosX; thePos++)
 				{
-					gameCellController = PosToCell(num5, num2);
-					if (gameCellController.itsFogMode)
+					theCell = PosToCell(thePos, thePlayerPosZ);
+					if (theCell.itsFogMode)
 					{
-						gameCellController.SetFogMode(false);
+						theCell.SetFogMode(false);
 					}
 				}
 			}
 			else
 			{
-				for (num5 = num3 + 1; num5 < num; num5++)
+				for (thePos = theTargetPosX + 1; thePos < thePlayerPosX; thePos++)
 				{
-					gameCellController = PosToCell(num5, num2);
-					if (gameCellController.itsFogMode)
+					theCell = PosToCell(thePos, thePlayerPosZ);
+					if (theCell.itsFogMode)
 					{
-						gameCellController.SetFogMode(false);
+						theCell.SetFogMode(false);
 					}
 				}
 			}
@@ -1336,16 +1336,16 @@ public class GameMasterController : MonoBehaviour
 
 	private bool HitEnemy()
 	{
-		int num = 0;
+		int theGap = 0;
 		// The gap is taken without the bonus level. A shot only destroys the enemy when gap -
 		// bonus < 4; for example, gap 4 with bonus 1 still hits. Only a positive gap earns points,
 		// so weaker enemies give no points, but any hit adds 1 power up to 150.
-		num = itsMapLevel + itsBattleTarget.itsType - itsPlayerLevel;
-		if (num - itsLuckyLevel < 4)
+		theGap = itsMapLevel + itsBattleTarget.itsType - itsPlayerLevel;
+		if (theGap - itsLuckyLevel < 4)
 		{
-			if (0 < num)
+			if (0 < theGap)
 			{
-				itsPlayerPoint += num;
+				itsPlayerPoint += theGap;
 				// Points reset to 0 rather than carrying over. A hit that goes from 98 to 103
 				// wastes the extra 3 points.
 				if (99 < itsPlayerPoint)
@@ -1514,11 +1514,11 @@ public class GameMasterController : MonoBehaviour
 
 	private void BuildGameCell(int theIndexX, int theIndexZ, int theIndexT, int theClass, int theType, int theDirection, bool theFogMode)
 	{
-		GameObject gameObject = null;
-		gameObject = Instantiate(itsGameCell, new Vector3((float)theIndexX - 12.5f, 0f, (float)theIndexZ - 12.5f), Quaternion.identity);
-		gameObject.name = "GameCell" + theIndexX.ToString("D2") + theIndexZ.ToString("D2");
-		gameObject.transform.parent = transform;
-		itsGameTable[theIndexT] = gameObject.GetComponent<GameCellController>();
+		GameObject theCellObject = null;
+		theCellObject = Instantiate(itsGameCell, new Vector3((float)theIndexX - 12.5f, 0f, (float)theIndexZ - 12.5f), Quaternion.identity);
+		theCellObject.name = "GameCell" + theIndexX.ToString("D2") + theIndexZ.ToString("D2");
+		theCellObject.transform.parent = transform;
+		itsGameTable[theIndexT] = theCellObject.GetComponent<GameCellController>();
 		itsGameTable[theIndexT].itsPosX = theIndexX;
 		itsGameTable[theIndexT].itsPosZ = theIndexZ;
 		itsGameTable[theIndexT].SetCellType(theClass, theType, theDirection, theFogMode);
@@ -1526,17 +1526,17 @@ public class GameMasterController : MonoBehaviour
 
 	public void DestroyCellMap()
 	{
-		GameCellController gameCellController = null;
+		GameCellController theCell = null;
 		IEnumerator enumerator = itsGameTable.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
-			object current = enumerator.Current;
-			if (!(current is GameCellController))
+			object theItem = enumerator.Current;
+			if (!(theItem is GameCellController))
 			{
-				current = RuntimeServices.Coerce(current, typeof(GameCellController));
+				theItem = RuntimeServices.Coerce(theItem, typeof(GameCellController));
 			}
-			gameCellController = (GameCellController)current;
-			DestroyImmediate(gameCellController.gameObject);
+			theCell = (GameCellController)theItem;
+			DestroyImmediate(theCell.gameObject);
 		}
 		// After this the table is null until BuildCellMap runs again.
 		itsGameTable = null;

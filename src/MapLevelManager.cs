@@ -50,16 +50,16 @@ public class MapLevelManager : MonoBehaviour
         //Ver.1.3.0
         int[] tempPrefsTable;
         GameCellController tempCell;
-        int tempKeyY;
+        int tempClass;
         int tempKeyX;
         int tempKeyZ;
         bool tempFogFlag;
 
-        int tempResultZ;
-        int tempResultX;
+        int tempCellCode;
+        int tempType;
         int tempRespect;
         //Ver.1.3.1
-        int tempResultY;
+        int tempDirection;
 
 
         //Ver.1.3.1 back to previous stage
@@ -106,18 +106,18 @@ public class MapLevelManager : MonoBehaviour
             for(tempKeyZ = 1;tempKeyZ < 25;tempKeyZ++){
                 // Each cell packs class in bits 0-2, type in bits 3-5, direction in bits 6-8 and
                 // fog above; e.g. 513 decodes to class 1, type 0, direction 0, fog on.
-                tempResultZ = tempPrefsTable[tempRespect];
-                tempKeyY = tempResultZ % 8;
-                tempResultZ = tempResultZ / 8;
-                tempResultX = tempResultZ % 8;
-                tempResultZ = tempResultZ / 8;
+                tempCellCode = tempPrefsTable[tempRespect];
+                tempClass = tempCellCode % 8;
+                tempCellCode = tempCellCode / 8;
+                tempType = tempCellCode % 8;
+                tempCellCode = tempCellCode / 8;
                 //Ver.1.3.1 3D対応
-                tempResultY = tempResultZ % 8;
+                tempDirection = tempCellCode % 8;
 
-                tempResultZ = tempResultZ / 8;
-                tempFogFlag = (0 < tempResultZ);
+                tempCellCode = tempCellCode / 8;
+                tempFogFlag = (0 < tempCellCode);
                 tempCell = this.PosToCell(theGameTable,tempKeyX,tempKeyZ);
-                tempCell.SetCellType(tempKeyY,tempResultX,tempResultY,tempFogFlag);
+                tempCell.SetCellType(tempClass,tempType,tempDirection,tempFogFlag);
                 tempRespect++;
             }
         }
@@ -238,7 +238,7 @@ public class MapLevelManager : MonoBehaviour
         int[] tempPrefsTable;
         GameCellController tempCell;
 
-        int tempResultZ;
+        int tempCellCode;
         int tempKeyX;
         int tempKeyZ;
         int tempRespect;
@@ -251,13 +251,13 @@ public class MapLevelManager : MonoBehaviour
 
                 // Must match the decoding in LevelLoad; the fog flag adds 512 on top of direction
                 // times 64.
-                tempResultZ = tempCell.itsClass
+                tempCellCode = tempCell.itsClass
                               + tempCell.itsType * 8
                               + tempCell.itsDirection * 64
                               //Ver.1.3.0 update
                               + (!tempCell.itsFogMode ? 0 : 512);
 
-                tempPrefsTable[tempRespect] = tempResultZ;
+                tempPrefsTable[tempRespect] = tempCellCode;
                 tempRespect++;
             }
         }
